@@ -20,13 +20,13 @@ namespace TaldaNex.Tests
         private readonly ToolbarHelper Helper = new ToolbarHelper();
 
         /// <summary>Runs action, closing each message box that it shows.</summary>
-        private static T ClosingMessages<T>(Func<T> action)
+        private static void ClosingMessages(Action action)
         {
             using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
             {
                 timer.Tick += (s, e) => { foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList()) form.Close(); };
                 timer.Start();
-                return action();
+                action();
             }
         }
 
@@ -55,7 +55,7 @@ namespace TaldaNex.Tests
         {
             string shared = PointRegistryAtFolder();
             var app = new Teamplan.Application();
-            ClosingMessages(() => { Addin.Install(app); return 0; });
+            ClosingMessages(() => Addin.Install(app));
             CommandBarControl button = Assert.Single(Assert.Single(Assert.Single(app.CommandBars.Item(0).RibbonTabs).RibbonGroups).Controls);
             Assert.Equal("TaldaNex", button.Caption);
             Assert.Equal("!TaldaNex:Run", button.Parameter);
@@ -72,8 +72,9 @@ namespace TaldaNex.Tests
         public void UpdateShortcutAddsOneButtonThenUpdatesIt()
         {
             var app = new Teamplan.Application();
-            CommandBarControl added = ClosingMessages(() => Helper.UpdateShortcut(app, Arguments("First")));
-            CommandBarControl updated = ClosingMessages(() => Helper.UpdateShortcut(app, Arguments("Second")));
+            CommandBarControl added = null, updated = null;
+            ClosingMessages(() => added = Helper.UpdateShortcut(app, Arguments("First")));
+            ClosingMessages(() => updated = Helper.UpdateShortcut(app, Arguments("Second")));
             RibbonTab tab = Assert.Single(app.CommandBars.Item(0).RibbonTabs);
             RibbonGroup group = Assert.Single(tab.RibbonGroups);
             Assert.Equal("Add-Ins", tab.Name);
@@ -96,7 +97,8 @@ namespace TaldaNex.Tests
             ToolbarHelper.ToolbarHelperArguments args = Arguments("Icon");
             args.IconFilePathOptional = optionalPath;
             args.IconFileName = fileName;
-            CommandBarControl button = ClosingMessages(() => Helper.UpdateShortcut(new Teamplan.Application(), args));
+            CommandBarControl button = null;
+            ClosingMessages(() => button = Helper.UpdateShortcut(new Teamplan.Application(), args));
             Assert.Equal(isSet, button.Icon != null);
         }
 
@@ -105,9 +107,9 @@ namespace TaldaNex.Tests
         {
             string shared = PointRegistryAtFolder();
             var item = new ToolbarHelper.XMLHelpItem { Caption = "TaldaNex", Description = "First", Type = "link", Filename = "README.md" };
-            ClosingMessages(() => { Helper.AddHelptoBackstage(item, "TaldaNex"); return 0; });
+            ClosingMessages(() => Helper.AddHelptoBackstage(item, "TaldaNex"));
             item.Description = "Second";
-            ClosingMessages(() => { Helper.AddHelptoBackstage(item, "TaldaNex"); return 0; });
+            ClosingMessages(() => Helper.AddHelptoBackstage(item, "TaldaNex"));
 
             Assert.NotNull(Registry.LocalMachine.OpenSubKey(MiscKey).GetValue("DynHelpRibbon"));
             XmlElement helpItem = Assert.Single(HelpItems(shared, "TaldaNex"));
