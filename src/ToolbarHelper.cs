@@ -180,25 +180,25 @@ public class ToolbarHelper
 				// An empty Help, Filename, URL or MailTo leaves any existing value in place rather
 				// than clearing it.
 				if (helpItem.Help != string.Empty)
-					if (item.Attributes["Help"].Value != helpItem.Help)
+					if (item.GetAttribute("Help") != helpItem.Help)
 				{
 					item.SetAttribute("Help", helpItem.Help);
 					Updated = true;
 				}
 				if (helpItem.Filename != string.Empty)
-					if (item.Attributes["Filename"].Value != helpItem.Filename)
+					if (item.GetAttribute("Filename") != helpItem.Filename)
 					{
 						item.SetAttribute("Filename", helpItem.Filename );
 						Updated = true;
 					}
 					if (helpItem.URL != string.Empty)
-					if (item.Attributes["Url"].Value != helpItem.URL)
+					if (item.GetAttribute("Url") != helpItem.URL)
 					{
 						item.SetAttribute("Url", helpItem.URL);
 						Updated = true;
 					}
 					if (helpItem.MailTo != string.Empty)
-					if (item.Attributes["MailTo"].Value != helpItem.MailTo)
+					if (item.GetAttribute("MailTo") != helpItem.MailTo)
 					{
 						item.SetAttribute("MailTo", helpItem.MailTo);
 						Updated = true;
@@ -322,13 +322,18 @@ public class ToolbarHelper
 					{
 						ShowMessage("Unable to set alternate location for ribbon_Help.xml",
 							ex.Message , MessageBoxButtons.OK, MessageBoxIcon.Error);
+						key?.Close();
 						return Path;
 					}
 					
 
 					
 				}
-				else return Path;
+				else
+				{
+					key?.Close();
+					return Path;
+				}
 
 			}
 			string? value = key.GetValue("DynHelpRibbon").ToString(); 

@@ -109,12 +109,14 @@ namespace TaldaNex.Tests
             var item = new ToolbarHelper.XMLHelpItem { Caption = "TaldaNex", Description = "First", Type = "link", Filename = "README.md" };
             ClosingMessages(() => Helper.AddHelptoBackstage(item, "TaldaNex"));
             item.Description = "Second";
+            item.Help = "userguide";
             ClosingMessages(() => Helper.AddHelptoBackstage(item, "TaldaNex"));
 
             Assert.NotNull(Registry.LocalMachine.OpenSubKey(MiscKey).GetValue("DynHelpRibbon"));
             XmlElement helpItem = Assert.Single(HelpItems(shared, "TaldaNex"));
             Assert.Equal("Second", helpItem.GetAttribute("Description"));
             Assert.Equal("README.md", helpItem.GetAttribute("Filename"));
+            Assert.Equal("userguide", helpItem.GetAttribute("Help"));
         }
 
         [Fact]
