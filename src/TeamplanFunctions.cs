@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -71,58 +72,62 @@ namespace TaldaNex
             // 3) process in transaction
             Prj.StartTransaction("updating values");
 
-            // listIds is filled but only lut is read when matching tasks.
-            List<int> listIds = new List<int>();
-            Dictionary<int, int> lut = new Dictionary<int, int>();
-
-            foreach (var (uniqueId, perc) in values)
+            try
             {
-                listIds.Add(uniqueId);
-                // Dictionary.Add throws on a repeated ID, so a CSV that lists the same task twice
-                // fails the import before any task is changed.
-                lut.Add(uniqueId, perc);
-            }
+                // listIds is filled but only lut is read when matching tasks.
+                List<int> listIds = new List<int>();
+                Dictionary<int, int> lut = new Dictionary<int, int>();
 
-            dynamic tasks = Prj.ObjectsFromID(taskStruct);
-
-            int totalTasks = tasks.Length;
-            int done = 0;
-
-            foreach (Teamplan.TaskBase taskbase in tasks)
-            {
-                done++;
-                // Maps progress onto the 10..100 range left after the two queries; e.g. 50 of 200
-                // done gives 10 + 22 = 32.
-                int pct = 10 + (int)((done / (double)totalTasks) * 90);
-                progress?.Report(pct);
-
-                // Tasks and milestones that are absent from the CSV are skipped and keep their
-                // current values.
-                bool exists = lut.TryGetValue(taskbase.ID, out int perValue);
-
-                if (!exists)
-                    continue;
-
-                if (taskbase.ObjectType == Teamplan.ppObjectType.ppTask)
+                foreach (var (uniqueId, perc) in values)
                 {
-                    Teamplan.Task task = (Teamplan.Task)taskbase;
-                    task.MarkOverallPercentComplete(perValue, pp);
+                    listIds.Add(uniqueId);
+                    // Dictionary.Add throws on a repeated ID, so a CSV that lists the same task twice
+                    // fails the import before any task is changed.
+                    lut.Add(uniqueId, perc);
                 }
-                else if (taskbase.ObjectType == Teamplan.ppObjectType.ppMilestone)
+
+                dynamic tasks = Prj.ObjectsFromID(taskStruct);
+
+                int totalTasks = tasks.Length;
+                int done = 0;
+
+                foreach (Teamplan.TaskBase taskbase in tasks)
                 {
-                    // A milestone is only marked complete at exactly 100. Any other value,
-                    // including a lower one, leaves it unchanged and never reopens it.
-                    if (perValue == 100)
+                    done++;
+                    // Maps progress onto the 10..100 range left after the two queries; e.g. 50 of 200
+                    // done gives 10 + 22 = 32.
+                    int pct = 10 + (int)((done / (double)totalTasks) * 90);
+                    progress?.Report(pct);
+
+                    // Tasks and milestones that are absent from the CSV are skipped and keep their
+                    // current values.
+                    bool exists = lut.TryGetValue(taskbase.ID, out int perValue);
+
+                    if (!exists)
+                        continue;
+
+                    if (taskbase.ObjectType == Teamplan.ppObjectType.ppTask)
                     {
-                        Teamplan.Milestone milestone = (Teamplan.Milestone)taskbase;
-                        milestone.MarkComplete(true);
+                        Teamplan.Task task = (Teamplan.Task)taskbase;
+                        task.MarkOverallPercentComplete(perValue, pp);
+                    }
+                    else if (taskbase.ObjectType == Teamplan.ppObjectType.ppMilestone)
+                    {
+                        // A milestone is only marked complete at exactly 100. Any other value,
+                        // including a lower one, leaves it unchanged and never reopens it.
+                        if (perValue == 100)
+                        {
+                            Teamplan.Milestone milestone = (Teamplan.Milestone)taskbase;
+                            milestone.MarkComplete(true);
+                        }
                     }
                 }
             }
-
-            // EndTransaction is reached only when no exception is thrown. A failure inside the
-            // loop propagates to the caller with the transaction still open.
-            Prj.EndTransaction();
+            finally
+            {
+                // The transaction is ended even when the import fails part way.
+                Prj.EndTransaction();
+            }
         }
 
         /// <summary>
@@ -169,9 +174,9 @@ namespace TaldaNex
                 string name = (string)row[3];
 
                 string display = name;
-                // Rows whose bar name, name or path is empty are dropped from the export
-                // altogether, not exported with a shorter label.
-                if (barname.Length > 0 && name.Length>0 && path.Length!=0) {
+                // Rows whose name or path is empty are dropped from the export altogether, not
+                // exported with a shorter label.
+                if (name.Length>0 && path.Length!=0) {
                     // The bar name is added only when it differs from the name, which avoids
                     // labels such as "A -> X -> X".
                     if (barname.Length != 0 && barname != name)
@@ -186,10 +191,10 @@ namespace TaldaNex
                     var t = new TaskRow();
                     t.uniqueID = (string)row[0];
                     t.FullPath = display;
-                    // Dates are formatted as day/month/year with a fixed pattern. The '/' is still
-                    // replaced by the current culture's date separator.
-                    t.Start = (string)row[4].ToString("dd/MM/yyyy");
-                    t.End = (string)row[5].ToString("dd/MM/yyyy");
+                    // Dates are formatted as day/month/year with a fixed pattern and '/', whatever the
+                    // current culture.
+                    t.Start = (string)row[4].ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+                    t.End = (string)row[5].ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                     string orderString = (string)row[6];
                     t.NaturalOrderPath = CleanOrderStringToInts(orderString);
 
@@ -269,7 +274,7 @@ namespace TaldaNex
                     string uniqueId = parts[0].Trim('"');
                     // Rows with an unparsable percentage are skipped silently. int.Parse on the
                     // ID, however, throws, and the catch below then aborts the whole import.
-                    if (double.TryParse(parts[1].Trim('"'), out double outValue))
+                    if (double.TryParse(parts[1].Trim('"'), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double outValue))
                     {
                         // Math.Round uses banker's rounding by default: 62.5 becomes 62 and 63.5
                         // becomes 64.

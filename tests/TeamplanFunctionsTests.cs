@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Teamplan;
@@ -50,14 +51,25 @@ namespace TaldaNex.Tests
             return TeamplanFunctions.importScheduleFromCSV(path, prj, null);
         }
 
+        /// <summary>Runs action under a culture with a comma decimal and a dot date separator.</summary>
+        private static void InGermanCulture(Action action)
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { action(); }
+            finally { CultureInfo.CurrentCulture = culture; }
+        }
+
         [Fact]
         public void ExportWritesTasksAndMilestones()
         {
+            string[] lines = null;
+            InGermanCulture(() => lines = Export(LoadProject(ProjectXml)));
             Assert.Equal(new[] {
                 "task_id,taldavik_area_name,taldavik_activity_name,taldavik_activity_order_rank,taldavik_activity_schedule_start,taldavik_activity_schedule_end",
                 "\"1\",\"Site -> Ground\",\"Dig\",\"1\",\"05/01/2026\",\"09/01/2026\"",
                 "\"2\",\"Site -> Keys\",\"Handover\",\"2\",\"02/02/2026\",\"02/02/2026\"",
-            }, Export(LoadProject(ProjectXml)));
+            }, lines);
         }
 
         [Fact]
@@ -85,9 +97,10 @@ namespace TaldaNex.Tests
                 NewTask(3, "3", "T", "", "\\A"),
                 NewTask(4, "4", "", "B", "\\A"),
                 NewTask(5, "5", "T", "B", "")));
-            Assert.Equal(3, lines.Length);
+            Assert.Equal(4, lines.Length);
             Assert.StartsWith("\"1\",\"A\",\"Same\",\"1\"", lines[1]);
             Assert.StartsWith("\"2\",\"A -> Bar\",\"Pour \"\"wet\"\"\",\"2\"", lines[2]);
+            Assert.StartsWith("\"3\",\"A\",\"T\",\"3\"", lines[3]);
         }
 
         [Fact]
@@ -106,7 +119,7 @@ namespace TaldaNex.Tests
         {
             Teamplan.Task first = NewTask(1, "1"), second = NewTask(2, "2"), third = NewTask(3, "3");
             third.OverallPercentComplete = 7;
-            Assert.True(Import(ProjectOf(first, second, third), "1,99", "2,62.5"));
+            InGermanCulture(() => Assert.True(Import(ProjectOf(first, second, third), "1,99", "2,62.5")));
             Assert.Equal(0, first.OverallPercentComplete);
             Assert.Equal(62, second.OverallPercentComplete);
             Assert.Equal(7, third.OverallPercentComplete);
@@ -141,8 +154,10 @@ namespace TaldaNex.Tests
         {
             TeamplanFunctions.LastError = "";
             Teamplan.Task task = NewTask(1, "1");
-            Assert.False(Import(ProjectOf(task), new[] { "task_id,percent" }.Concat(rows).ToArray()));
+            Project prj = ProjectOf(task);
+            Assert.False(Import(prj, new[] { "task_id,percent" }.Concat(rows).ToArray()));
             Assert.NotEqual("", TeamplanFunctions.LastError);
+            Assert.Null(prj.Transaction);
             Assert.Equal(0, task.OverallPercentComplete);
         }
 
