@@ -4,7 +4,7 @@ public struct LogStats
 {
 	internal int MessageCount;
 	internal int ErrorCount;
-	internal int WarnignCount;
+	internal int WarningCount;
 	internal int ChangeCount;
 }
 

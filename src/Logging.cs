@@ -15,7 +15,7 @@ internal class Logging
 		Messages.Add((mType, Message, Detail));
 		Stats.MessageCount++;
 		if (mType == MessageType.eSeriousError || mType == MessageType.eError) Stats.ErrorCount++;
-		else if (mType == MessageType.eWarning) Stats.WarnignCount++;
+		else if (mType == MessageType.eWarning) Stats.WarningCount++;
 		else if (mType == MessageType.eChange) Stats.ChangeCount++;
 	}
 }

@@ -47,7 +47,7 @@ namespace TaldaNex.Tests
                 log.AddMsg("Message", "Detail", mType);
             Assert.Equal(7, log.Stats.MessageCount);
             Assert.Equal(2, log.Stats.ErrorCount);
-            Assert.Equal(1, log.Stats.WarnignCount);
+            Assert.Equal(1, log.Stats.WarningCount);
             Assert.Equal(1, log.Stats.ChangeCount);
         }
     }
