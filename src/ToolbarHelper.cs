@@ -136,11 +136,11 @@ public class ToolbarHelper
 			// method.
 			if (group.Attributes["Caption"].Value == GroupName) return group;
 		}
-		XmlElement cbp = xmlDoc.CreateElement("group");
-		cbp.SetAttribute("ContentType", "static");
-		cbp.SetAttribute("Caption", GroupName);
-		xmlRibbon.AppendChild(cbp);
-		return cbp;
+		XmlElement NewGroup = xmlDoc.CreateElement("group");
+		NewGroup.SetAttribute("ContentType", "static");
+		NewGroup.SetAttribute("Caption", GroupName);
+		xmlRibbon.AppendChild(NewGroup);
+		return NewGroup;
 	}
 
 	private XmlElement? RenameGroup(XmlDocument? xmlDoc, string OldGroupName, string NewGroupName)
@@ -216,16 +216,16 @@ public class ToolbarHelper
 		}
 		// A new item is appended at the end of the group, with optional attributes written only
 		// when they are not empty.
-		XmlElement cbp = xmlDoc.CreateElement("HelpItem");
-		cbp.SetAttribute("Caption", helpItem.Caption);
-		cbp.SetAttribute("Description", helpItem.Description);
-		cbp.SetAttribute("Type", helpItem.Type);
-		if (helpItem.Filename != string.Empty) cbp.SetAttribute("Filename", helpItem.Filename);
-		if (helpItem.Help != string.Empty) cbp.SetAttribute("Help", helpItem.Help);
-		if (helpItem.URL != string.Empty) cbp.SetAttribute("Url", helpItem.URL);
-		if (helpItem.MailTo != string.Empty) cbp.SetAttribute("MailTo", helpItem.MailTo);
-		cbp.SetAttribute("IconId", helpItem.IconID);
-		helpGroup.AppendChild(cbp);
+		XmlElement NewItem = xmlDoc.CreateElement("HelpItem");
+		NewItem.SetAttribute("Caption", helpItem.Caption);
+		NewItem.SetAttribute("Description", helpItem.Description);
+		NewItem.SetAttribute("Type", helpItem.Type);
+		if (helpItem.Filename != string.Empty) NewItem.SetAttribute("Filename", helpItem.Filename);
+		if (helpItem.Help != string.Empty) NewItem.SetAttribute("Help", helpItem.Help);
+		if (helpItem.URL != string.Empty) NewItem.SetAttribute("Url", helpItem.URL);
+		if (helpItem.MailTo != string.Empty) NewItem.SetAttribute("MailTo", helpItem.MailTo);
+		NewItem.SetAttribute("IconId", helpItem.IconID);
+		helpGroup.AppendChild(NewItem);
 
 		return true;
 	}
@@ -249,10 +249,10 @@ public class ToolbarHelper
 		{
 			RegistryKey? key = Registry.CurrentUser.OpenSubKey("Software\\Asta\\Powerproject Teamplan\\1.0\\Paths7");
 
-			// The stored value may lack a trailing separator, so AES is applied to it.
+			// The stored value may lack a trailing separator, so one is added when missing.
 			string? value = key.GetValue("CSharpAddinPath").ToString(); // 'Asta Powerproject\AddOns' 
 			key.Close();
-			return AES(value);
+			return AddFinalPathSeparator(value);
 
 		}
 		catch (Exception ex)
@@ -260,7 +260,7 @@ public class ToolbarHelper
 			ShowMessage(ex.Message, "Unable to read user registry", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			// This fallback is used whenever the key or the value is missing, because either case
 			// throws here.
-			return AES(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)) + "Asta Powerproject\\Addons\\";
+			return AddFinalPathSeparator(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)) + "Asta Powerproject\\Addons\\";
 		}
 
 
@@ -272,7 +272,7 @@ public class ToolbarHelper
 	/// </summary>
 	/// <param name="Path">Supplied path</param>
 	/// <returns>Path with a final Seperator marker</returns>
-	private string AES(string Path)
+	private string AddFinalPathSeparator(string Path)
 	{
 		// This appends "\" only when it is missing, so "C:\Data" and "C:\Data\" both give
 		// "C:\Data\".
@@ -304,18 +304,18 @@ public class ToolbarHelper
 				{ // CommonApplicationData
 					try
 					{
-						string H = AES(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)) + "Asta Powerproject";
-					 H = AES(H);
-					if (!Directory.Exists(H))Directory.CreateDirectory(H);
+						string SharedFolder = AddFinalPathSeparator(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)) + "Asta Powerproject";
+					 SharedFolder = AddFinalPathSeparator(SharedFolder);
+					if (!Directory.Exists(SharedFolder))Directory.CreateDirectory(SharedFolder);
 						
 						
 
 						// The copy is made only when no file exists at the shared location, so
 						// entries already added there are not overwritten.
-						if (!File.Exists(H + "ribbon_help.xml")) File.Copy(Path, H + "ribbon_help.xml"); // just need to make the original file visible
+						if (!File.Exists(SharedFolder + "ribbon_help.xml")) File.Copy(Path, SharedFolder + "ribbon_help.xml"); // just need to make the original file visible
 						// Once this value is registered, later calls skip this branch and use the
 						// shared copy.
-						key.SetValue("DynHelpRibbon", H + "ribbon_help.xml", RegistryValueKind.String);
+						key.SetValue("DynHelpRibbon", SharedFolder + "ribbon_help.xml", RegistryValueKind.String);
 
 
 					} catch (Exception ex) 
@@ -429,7 +429,7 @@ public class ToolbarHelper
 			butn = MyGroup.Controls.AddMacroButton(ppMacroButtonType.ppCSAddInMacroFile, TargetName, 1);
 			butn.Caption = Args.ShortcutText;
 			butn.DescriptionText = Args.ShortCutTooltip;
-			AddorUPdateIcon(Args, butn);
+			AddOrUpdateIcon(Args, butn);
 			butn.Visible = true;
 			// A message is shown on every call, whether the button was created or updated.
 			ShowMessage(string.Format("New addon '{0}' has been added to the {1} tool bar",Args.ShortcutText,Args.TabName), "New addon function available", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -439,7 +439,7 @@ public class ToolbarHelper
 			// For an existing control, Overwrite the details
 			butn.Caption = Args.ShortcutText;
 			butn.DescriptionText = Args.ShortCutTooltip;
-			AddorUPdateIcon(Args, butn);
+			AddOrUpdateIcon(Args, butn);
 			ShowMessage(string.Format("Addon '{0}' shortcut has been updated in the {1} tool bar", Args.ShortcutText, Args.TabName), "Macro updated", MessageBoxButtons.OK, MessageBoxIcon.Information);
 		}
 		return butn;
@@ -486,7 +486,7 @@ public class ToolbarHelper
 		return null;
 	}
 
-	private void AddorUPdateIcon(ToolbarHelperArguments Args, CommandBarControl butn)
+	private void AddOrUpdateIcon(ToolbarHelperArguments Args, CommandBarControl butn)
 	{
 		try
 		{
@@ -494,7 +494,7 @@ public class ToolbarHelper
 			// The suffix check is case-sensitive, so a name ending ".ICO" is skipped silently.
 			if (!Args.IconFileName.EndsWith(".ico")) return;
 			
-			string Path = ConstructVaildPath (Args.IconFilePathOptional,Args.AddinsPath);
+			string Path = ConstructValidPath (Args.IconFilePathOptional,Args.AddinsPath);
 			Path += Args.IconFileName;
 			// A missing icon file is not reported. The button keeps whatever icon it already had.
 			if (!File.Exists(Path)) return;
@@ -505,13 +505,13 @@ public class ToolbarHelper
 		
 	}
 
-	private string ConstructVaildPath(string OptionPath,string StandardPath)
+	private string ConstructValidPath(string OptionPath,string StandardPath)
 	{
 		string Path = ConstructPath(OptionPath, StandardPath);
 		// An empty result stays empty rather than becoming "\", so the icon file name is then used
 		// on its own.
 		if (Path == string.Empty) return string.Empty;
-		else return AES(Path);
+		else return AddFinalPathSeparator(Path);
 		
 	}
 	private string  ConstructPath(string OptionPath, string StandardPath)
