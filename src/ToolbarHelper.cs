@@ -51,7 +51,6 @@ public class ToolbarHelper
 	{
 		// App is kept here for AssertShortcut, which needs the application to find or add the tab.
 		App = APPApplication;
-		string AddinsPath = Args.AddinsPath;
 		return AssertShortcut(Args);
 
 	}
@@ -72,9 +71,7 @@ public class ToolbarHelper
 	public void AddHelptoBackstage(XMLHelpItem HelpItem,string GroupName)
 	{
 		// A single item is wrapped in a list so that the file is read and saved only once.
-		List<XMLHelpItem> temp = new(1);
-		temp.Add(HelpItem);
-		AddHelptoBackstage(temp, GroupName);
+		AddHelptoBackstage(new List<XMLHelpItem> { HelpItem }, GroupName);
 
 	}
 	public void AddHelptoBackstage(List< XMLHelpItem> HelpItems,string GroupName)
@@ -450,9 +447,8 @@ public class ToolbarHelper
 		{
 			if (Ta.Name == Name) return Ta;
 		}
-		RibbonTab? Rt = null;
 		// Adding at index Count places the new tab after all existing ones.
-		Rt = App.CommandBars.Item(0).RibbonTabs.Add(App.CommandBars.Item(0).RibbonTabs.Count);
+		RibbonTab? Rt = App.CommandBars.Item(0).RibbonTabs.Add(App.CommandBars.Item(0).RibbonTabs.Count);
 		Rt.Name = Name;
 		Rt.Visible = true;
 		return Rt;
@@ -535,8 +531,7 @@ public class ToolbarHelper
 	{
 		if (!Path.EndsWith("\\")) return Path;
 		// This drops exactly one trailing backslash, for example "C:\Addins\" gives "C:\Addins".
-		string np = Path.Substring(0, Path.Length - 1);
-		return np;
+		return Path.Substring(0, Path.Length - 1);
 
 		
 	}
