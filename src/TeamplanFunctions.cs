@@ -138,8 +138,7 @@ namespace TaldaNex
         public static List<(string uniqueID, string Path, string Start, string End)> GetTasksFromProject(Teamplan.Project Prj)
         {
 
-            var tasks=GetAllTasksFast(Prj);
-            return tasks;
+            return GetAllTasksFast(Prj);
         }
 
         /// <summary>
@@ -165,7 +164,7 @@ namespace TaldaNex
             {
                 // Strips the leading backslash and trailing spaces of the path name, then turns
                 // each backslash into " -> ", so "\A\B" becomes "A -> B".
-                string path = (string)row[1]
+                string path = row[1]
                     .TrimEnd()
                     .TrimStart('\\')
                     .Replace("\\", " -> ");
@@ -193,8 +192,8 @@ namespace TaldaNex
                     t.FullPath = display;
                     // Dates are formatted as day/month/year with a fixed pattern and '/', whatever the
                     // current culture.
-                    t.Start = (string)row[4].ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
-                    t.End = (string)row[5].ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+                    t.Start = row[4].ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+                    t.End = row[5].ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                     string orderString = (string)row[6];
                     t.NaturalOrderPath = CleanOrderStringToInts(orderString);
 
@@ -206,11 +205,9 @@ namespace TaldaNex
             rows.Sort();
 
             // convert to tuple format expected by exporters
-            var result = rows
+            return rows
                 .Select(t => (t.uniqueID, t.FullPath, t.Start, t.End))
                 .ToList();
-
-            return result;
         }
 
         private class TaskRow : IComparable<TaskRow>
@@ -302,7 +299,7 @@ namespace TaldaNex
 
         public static bool exportScheduleToCsv(string folderPath, Teamplan.Project Prj)
         {
-            var PartNameAREA = new Dictionary<string, int>();
+            var ActivityRanks = new Dictionary<string, int>();
             int count = 1;
 
             try
@@ -332,15 +329,15 @@ namespace TaldaNex
                     // The rank is given per distinct activity name in order of first appearance,
                     // so tasks that share a last segment share a rank; e.g. names X, Y, X get
                     // ranks 1, 2, 1.
-                    if (!PartNameAREA.ContainsKey(lastItem))
+                    if (!ActivityRanks.ContainsKey(lastItem))
                     {
-                        PartNameAREA[lastItem] = count++;
+                        ActivityRanks[lastItem] = count++;
                     }
 
                     // A path with a single segment yields an empty area name.
                     var firstPart = string.Join(" -> ", parts.Take(parts.Length - 1));
 
-                    sb.AppendLine($"\"{uniqueID}\",\"{firstPart}\",\"{lastItem}\",\"{PartNameAREA[lastItem]}\",\"{StartDate}\",\"{EndDate}\"");
+                    sb.AppendLine($"\"{uniqueID}\",\"{firstPart}\",\"{lastItem}\",\"{ActivityRanks[lastItem]}\",\"{StartDate}\",\"{EndDate}\"");
                 }
 
                 File.WriteAllText(filePath, sb.ToString());
